@@ -354,6 +354,12 @@ namespace WelleTia
         private void Txt_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox tb = (TextBox)sender;
+            // Only typing counts: the bound value filling a box reaches neither the slider nor
+            // another level.
+            if (!tb.IsKeyboardFocused)
+            {
+                return;
+            }
             // 重新赋值
             tb.Text = tb.Text.Replace(" ", "");
             // Reassigning Text moves the caret, so it is put back at the end.
@@ -420,6 +426,14 @@ namespace WelleTia
         }
 
 
+        /// <summary>
+        /// Typing into a level's box selects that level, so the slider follows the box.
+        /// </summary>
+        private void Txt_GotFocus(object sender, RoutedEventArgs e)
+        {
+            list_box.SelectedItem = ((TextBox)sender).DataContext;
+        }
+
         private void Txt_LostFocus(object sender, RoutedEventArgs e)
         {
             var txt = sender as TextBox;
@@ -446,6 +460,8 @@ namespace WelleTia
 
                 }
             }
+            // The clamped or rounded text is what the level keeps.
+            txt.GetBindingExpression(TextBox.TextProperty).UpdateSource();
         }
 
         private void list_color_SelectionChanged(object sender, SelectionChangedEventArgs e)
