@@ -75,6 +75,7 @@ namespace WelleTia
             if (selected)
             {
                 apply(false, false, list);
+                enable6 = IsEdit;
             }
             else
             {
@@ -109,6 +110,7 @@ namespace WelleTia
         /// <summary>
         /// While busy (recording, inserting or naming) the macro list is off and so is the step
         /// editor; insert stays on while inserting so that it can stop. Insert and undo need steps.
+        /// Save (enable6) is left as the edits and the interval mode set it.
         /// </summary>
         private void apply(bool busy, bool inserting, ObservableCollection<MacroInfo> list)
         {
@@ -116,7 +118,6 @@ namespace WelleTia
             enablelist = !busy;
             enable3 = inserting || (!busy && hasSteps);
             enable4 = hasSteps;
-            enable6 = IsEdit;
             enable7 = !busy && selInfo != null;
         }
     }

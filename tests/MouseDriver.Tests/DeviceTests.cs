@@ -72,6 +72,7 @@ namespace WelleTia.Tests
             Config.Configs.Param.left.macro_id = "7";
             Config.Configs.Param.right.function = 3;
             Config.Configs.Param.right.message = "https://example.com";
+            Config.Configs.Param.key_4.function = 1;
 
             string[] reports = SendAndRead(JsonData.Set_MouseButton);
 
@@ -79,6 +80,8 @@ namespace WelleTia.Tests
             // Slot 1, macro, two steps: A (00 00 41) down after 10 ms, up after 300 ms (2c 01).
             Assert.Equal("0201040201000041" + "0a00" + "000000412c01", reports[0]);
             Assert.Equal("020203", reports[1]);
+            // key_4 is slot 7, as callback_Msg numbers it.
+            Assert.Equal("020701", reports[6]);
             Assert.Equal("020800", reports[7]);
         }
 
