@@ -4,7 +4,8 @@ namespace WelleTia
 {
     /// <summary>
     /// What the macro page may do now. The numbers follow the pagemacro.xaml button Tags: 3
-    /// insert, 4 undo, 6 save, 7 the step editor's OK; enablelist is the macro list.
+    /// insert, 4 undo, 6 save, 7 the step editor's OK; enable21 the interval-mode radios;
+    /// enablelist is the macro list.
     /// </summary>
     public class MacroButtonStatus : Notifier
     {

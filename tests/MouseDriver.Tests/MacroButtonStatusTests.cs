@@ -34,8 +34,10 @@ namespace WelleTia.Tests
             status.IsEdit = true;
             Assert.True(status.enable6);
 
+            // The page turns the interval-mode radios on when a macro's steps are loaded.
+            status.enable21 = true;
             status.nomacro_style();
-            Assert.False(status.enable3 || status.enable4 || status.enable6 || status.enable7 || status.IsEdit);
+            Assert.False(status.enable3 || status.enable4 || status.enable6 || status.enable7 || status.enable21 || status.IsEdit);
             Assert.True(status.enablelist);
         }
 
