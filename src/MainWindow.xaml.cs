@@ -489,9 +489,8 @@ namespace WelleTia
                     {
                         System.ComponentModel.CancelEventArgs cancelEventArgs = new System.ComponentModel.CancelEventArgs();
                         Window_Closing(this, cancelEventArgs);
-
+                        this.WindowState = WindowState.Normal;
                     }));
-                    this.WindowState = WindowState.Normal;
                     App.toTray = false;
                 }
             });
@@ -699,6 +698,9 @@ namespace WelleTia
                             SetButtonEnable(false);
                             // The timer is created inside Dispatcher.Invoke so that it ticks on
                             // the UI thread.
+                            // A timer left from an earlier press is stopped before the field
+                            // points to the new one.
+                            timerout?.Stop();
                             timerout = new System.Windows.Threading.DispatcherTimer();
                             timerout.Interval = TimeSpan.FromSeconds(5);
                             timerout.Tick += new EventHandler(timer_Manual_Tick);

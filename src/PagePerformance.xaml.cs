@@ -484,7 +484,7 @@ namespace WelleTia
 
             foreach (var item in JsonData.mouseSensities)
             {
-                if (item.title == lbl.Tag)
+                if (item.title == lbl.Tag.ToString())
                 {
                     curSensity = item;
                     break;

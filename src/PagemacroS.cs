@@ -402,7 +402,9 @@ namespace WelleTia
                 return;
             }
             //宏名称不允许相同
-            Macro ism = Common.JsonData.mouseMacro.FirstOrDefault(ma => ma.title.Equals(Txt_NewName.Text));
+            // Names are compared trimmed, as they are stored. Renaming a macro to its own name is
+            // allowed.
+            Macro ism = Common.JsonData.mouseMacro.FirstOrDefault(ma => ma.title.Equals(Txt_NewName.Text.Trim()) && !(ma == selMacro && Grid_Rename.Tag.ToString() == "1"));
             if (ism != null)
             {
                 MessageBoxHelper.Info(string.Format(Application.Current.Resources["macro_enter_name_tips2"].ToString(), Txt_NewName.Text), Common.Universal.LanguageString("tips"), callback => { }, MessageBoxWindow.ButtonType.OK);
@@ -416,7 +418,7 @@ namespace WelleTia
                     Macro macro = new Macro();
                     // The id is the creation time in ticks, as a string.
                     macro.id = DateTime.Now.Ticks.ToString();
-                    macro.title = Txt_NewName.Text;
+                    macro.title = Txt_NewName.Text.Trim();
                     macro.MacroInfos = new string[] { };
                     Common.JsonData.mouseMacro.Add(macro);
                     // Setting SelectedIndex raises list_box_SelectionChanged, which makes the new
@@ -599,11 +601,10 @@ namespace WelleTia
         {
             try
             {
-                // selMacro is the object held in mouseMacro. These assignments happen before the
-                // checks below, so an early return still leaves the new status and a partly filled
-                // array on it in memory. Only SaveMacro writes to disk.
-                selMacro.status = curStatus;
-                selMacro.MacroInfos = new string[macroInfos.Count];
+                // selMacro is the object held in mouseMacro. The steps are built in infos and
+                // given to it, with the new status, only once the checks below pass. Only
+                // SaveMacro writes to disk.
+                string[] infos = new string[macroInfos.Count];
                 key_checks = new List<string>();
                 // key_checks holds keys that have been pressed but not yet released. Each ↑ must
                 // match an earlier ↓, otherwise tips2 is shown. Any keys left after the loop are
@@ -640,13 +641,15 @@ namespace WelleTia
                     // Six space-separated fields, read back in the same order when the macro is
                     // selected. With the empty device field this gives two spaces, as in "638 0ms
                     // ↓ A 65", which still splits into six parts.
-                    selMacro.MacroInfos[i] = string.Format("{0} {1} {2} {3} {4} {5}", macroInfo.id, macroInfo.interval, macroInfo.device, macroInfo.flag, macroInfo.key, macroInfo.key_message);
+                    infos[i] = string.Format("{0} {1} {2} {3} {4} {5}", macroInfo.id, macroInfo.interval, macroInfo.device, macroInfo.flag, macroInfo.key, macroInfo.key_message);
                 }
                 if (key_checks.Count > 0)
                 {
                     MessageBoxHelper.Info(string.Format(Application.Current.Resources["macro_record_tips1"].ToString(), string.Join(",", key_checks)), Common.Universal.LanguageString("tips"), callback => { }, MessageBoxWindow.ButtonType.OK);
                     return;
                 }
+                selMacro.status = curStatus;
+                selMacro.MacroInfos = infos;
                 bool isMacroAdd = false;
                 for (int i = 0; i < Common.JsonData.mouseMacro.Count; i++)
                 {
@@ -672,8 +675,7 @@ namespace WelleTia
             }
             catch (Exception e)
             {
-                // Exceptions are only written to the console. The user sees no message.
-                Console.WriteLine(e.Message);
+                MessageBoxHelper.Info(e.Message, Common.Universal.LanguageString("tips"), callback => { }, MessageBoxWindow.ButtonType.OK);
             }
         }
         /// <summary>
@@ -754,7 +756,7 @@ namespace WelleTia
             }
             else if (radio_lock.IsChecked.Value)
             {
-                macroInfo.interval = text_lock.Text + "ms";
+                macroInfo.interval = (text_lock.Text.Length == 0 ? "0" : text_lock.Text) + "ms";
             }
             else
             {
@@ -798,15 +800,13 @@ namespace WelleTia
                 {
                     string macroInfo = selMacro.MacroInfos[i];
                     string[] KeyInfo = macroInfo.Split(' ');
-                    // A step with fewer than six fields ends the load. Binding and mode setup
-                    // below are skipped.
-                    if (KeyInfo.Length < 6)
+                    // A step with fewer than six fields, or whose id is not a number, is skipped.
+                    if (KeyInfo.Length < 6 || !long.TryParse(KeyInfo[0], out long id))
                     {
-                        return;
+                        continue;
                     }
                     MacroInfo minfo = new MacroInfo();
-                    // long.Parse throws if the id field is not a number.
-                    minfo.id = long.Parse(KeyInfo[0]);
+                    minfo.id = id;
                     minfo.interval = KeyInfo[1];
                     minfo.interval_orginal = KeyInfo[1];
                     minfo.device = KeyInfo[2];
@@ -1283,7 +1283,8 @@ namespace WelleTia
             {
                 foreach (MacroInfo mi in macroInfos)
                 {
-                    mi.interval = textbox.Text + "ms";
+                    // An empty box locks the steps at "0ms" rather than "ms".
+                    mi.interval = (textbox.Text.Length == 0 ? "0" : textbox.Text) + "ms";
                 }
 
                 if (macroInfos.Count != 0)

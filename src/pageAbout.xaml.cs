@@ -107,7 +107,7 @@ namespace WelleTia
                             }
                             else
                             {
-                                isFail = int.Parse(maxFileMouseFwVer.Replace(".", "")) > int.Parse(JsonData.firmware.Replace(".", ""));
+                                isFail = IsNewerVersion(Config.isTypeMax ? maxFileMouseFwVer : airFileMouseFwVer, JsonData.firmware);
                             }
 
                         }
@@ -115,7 +115,7 @@ namespace WelleTia
                         {
                             DongleExists(Config.isTypeMax, out Config.sDongleVer);
                             InitDongleFwData();
-                            isFail = int.Parse(maxFileDongleFwVer.Replace(".", "")) > int.Parse(Config.sDongleVer.Replace(".", ""));
+                            isFail = IsNewerVersion(Config.isTypeMax ? maxFileDongleFwVer : airFileDongleFwVer, Config.sDongleVer);
                         }
                         
                         if (isFail)
@@ -284,13 +284,33 @@ namespace WelleTia
                 string[] split = fileName.Split('-');
                 //在线升级文件后缀和固件版本号数字对应的
                 // 遍历直到最后一个对应的中稳定固件版本
-                if (int.Parse(split[split.Length - 1].ToUpper().Replace("V", "").Replace(".", "")) > int.Parse(max.Replace(".", "")))
+                if (IsNewerVersion(split[split.Length - 1].ToUpper().Replace("V", ""), max))
                 {
                     max = split[split.Length - 1].ToUpper().Replace("V", "");
                     outPath = file;
                 }
             }
             return outPath;
+        }
+
+        /// <summary>
+        /// Compares dot-separated versions part by part, so "1.10" is newer than "1.9". A missing
+        /// part, or an empty version, counts as 0.
+        /// </summary>
+        private static bool IsNewerVersion(string ver, string than)
+        {
+            string[] a = ver.Split('.');
+            string[] b = than.Split('.');
+            for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
+            {
+                int x = i < a.Length && a[i].Length > 0 ? int.Parse(a[i]) : 0;
+                int y = i < b.Length && b[i].Length > 0 ? int.Parse(b[i]) : 0;
+                if (x != y)
+                {
+                    return x > y;
+                }
+            }
+            return false;
         }
 
         private string GetFwVerFromBin(string path)
@@ -363,11 +383,11 @@ namespace WelleTia
             bool isFail;
             if (Config.isTypeMax)
             {
-                isFail = int.Parse(maxFileMouseFwVer.Replace(".", "")) > int.Parse(JsonData.firmware.Replace(".", ""));
+                isFail = IsNewerVersion(maxFileMouseFwVer, JsonData.firmware);
             }
             else
             {
-                isFail = int.Parse(airFileMouseFwVer.Replace(".", "")) > int.Parse(JsonData.firmware.Replace(".", ""));
+                isFail = IsNewerVersion(airFileMouseFwVer, JsonData.firmware);
             }
 
             // Here isFail is true only when the bundled file is newer than the device, and only
@@ -401,11 +421,11 @@ namespace WelleTia
             bool isFail;
             if (Config.isTypeMax)
             {
-                isFail = int.Parse(maxFileDongleFwVer.Replace(".", "")) > int.Parse(Config.sDongleVer.Replace(".", ""));
+                isFail = IsNewerVersion(maxFileDongleFwVer, Config.sDongleVer);
             }
             else
             {
-                isFail = int.Parse(airFileDongleFwVer.Replace(".", "")) > int.Parse(Config.sDongleVer.Replace(".", ""));
+                isFail = IsNewerVersion(airFileDongleFwVer, Config.sDongleVer);
             }
 
             if (!isFail)
@@ -473,6 +493,7 @@ namespace WelleTia
             P.OutputDataReceived += new DataReceivedEventHandler(P_OutputDataReceived);//异步接收输出
             P.ErrorDataReceived += new DataReceivedEventHandler(P_ErrorDataReceived);
             P.EnableRaisingEvents = true;//启用Exited事件
+            P.Exited += new EventHandler(P_Exited);
 
             P.Start(); //启动进程
 
@@ -481,6 +502,22 @@ namespace WelleTia
             P.BeginOutputReadLine();
             P.BeginErrorReadLine();
 
+        }
+
+        /// <summary>
+        /// Once the tool's output has all been read, an exit with neither a done nor a failure
+        /// line counts as a failed upgrade, so the page does not stay disabled.
+        /// </summary>
+        private void P_Exited(object sender, EventArgs e)
+        {
+            Process p = (Process)sender;
+            p.WaitForExit();
+            if (isUpdating && !isWaitingReconnect)
+            {
+                ShowMsgBox(Universal.LanguageString("about_upgrade_failed"));
+                isUpdating = false;
+            }
+            p.Dispose();
         }
 
         private void P_ErrorDataReceived(object sender, DataReceivedEventArgs e)
@@ -548,6 +585,7 @@ namespace WelleTia
                     if (callback == MessageBoxResult.OK)
                     {
                         Btn_FwUpgrade.IsEnabled = true;
+                        InitDongleFwData();
                         Progress_FW.Visibility = Visibility.Hidden;
                         Lbl_Tips.Visibility = Visibility.Hidden;
                         CZNotification.Post("ENABLE", true);
