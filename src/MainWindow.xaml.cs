@@ -11,7 +11,6 @@ using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using System.Windows.Navigation;
 using WelleTia.Common;
-using MessageBox = HandyControl.Controls.MessageBox;
 using MessageBoxButton = MessageBoxDemo.Components.MessageBoxWindow.ButtonType;
 using MessageBoxHelper = MessageBoxDemo.Components.MessageBoxHelper;
 using MessageBoxResult = System.Windows.MessageBoxResult;
@@ -33,13 +32,12 @@ namespace WelleTia
         [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "keybd_event", SetLastError = true)]
         private static extern void keybd_event(byte bVk, byte bScan, uint dwFlags, UIntPtr dwExtraInfo);
 
-        private HandyControl.Controls.SideMenuItem sideMenuItem = null;
         string LastSelectTitle;
-        bool disHot = false;
+        bool isUpdating = false;
         bool isSetComplete = true;
 
         static HidDrive.callback_status statusCallBack;
-        static HidDrive.HotplugCallback callback;
+        static HidDrive.HotplugCallback hotplugCallback;
         System.Windows.Threading.DispatcherTimer timerout;
         DateTime startTime = new DateTime();
 
@@ -298,7 +296,7 @@ namespace WelleTia
             Config.isOpenDongle = false;
             Config.isTypeMax = typeMax;
 
-            Task<bool> doStuffTask = Task.Run(async () => {
+            Task<bool> probeTask = Task.Run(async () => {
                 int redo = 3;
 
                 do
@@ -352,7 +350,7 @@ namespace WelleTia
                 return Config.isOpenMouse || Config.isOpenDongle;
             });
 
-            return doStuffTask.Result;
+            return probeTask.Result;
 
         }
 
@@ -361,7 +359,7 @@ namespace WelleTia
         /// "0045" clears the dongle state, and any other report clears the mouse state. After that,
         /// both device types are probed again.
         /// </summary>
-        public void CallBack(StringBuilder data)
+        public void HotplugCallBack(StringBuilder data)
         {
             LogHelper.logInfo(string.Format("CallBack: {0}", data));
 
@@ -386,9 +384,9 @@ namespace WelleTia
             {
                 if (!Init_USB(false))
                 {
-                    // While UPDATING has set disHot, a failed probe does not replace the current
-                    // page.
-                    if (!disHot)
+                    // While UPDATING has set isUpdating, a failed probe does not replace the
+                    // current page.
+                    if (!isUpdating)
                     {
                         ShowMainViewUnable();
                     }
@@ -399,15 +397,15 @@ namespace WelleTia
         }
 
         /// <summary>
-        /// datas must hold at least 17 bytes, because bytes 14 to 16 are read. When bytes 1 and 2
-        /// are both zero, no device is reported.
+        /// The report must hold at least 17 bytes, because bytes 14 to 16 are read. When bytes 1
+        /// and 2 are both zero, no device is reported.
         /// </summary>
-        public void StatusCallBack(byte[] datas)
+        public void StatusCallBack(byte[] report)
         {
-            LogHelper.logInfo("StatusCallBack: " + BitConverter.ToString(datas));
-            if (datas[1] == 0 && datas[2] == 0)
+            LogHelper.logInfo("StatusCallBack: " + BitConverter.ToString(report));
+            if (report[1] == 0 && report[2] == 0)
             {
-                if (!disHot)
+                if (!isUpdating)
                 {
                     ShowMainViewUnable();
                 }
@@ -417,7 +415,7 @@ namespace WelleTia
                 byte[] fw = new byte[3];
                 for (int i = 14; i <= 16; i++)
                 {
-                    fw[i - 14] = datas[i];
+                    fw[i - 14] = report[i];
                 }
                 JsonData.firmware = string.Join(".", fw);
 
@@ -425,16 +423,16 @@ namespace WelleTia
                 Console.WriteLine("fw: "+JsonData.firmware);
 
                 //电量
-                if (datas[7] != 0)
+                if (report[7] != 0)
                 {
-                    if (Config.batteryLevel != datas[7])
+                    if (Config.batteryLevel != report[7])
                     {
                         //电量更改
-                        Config.batteryLevel = datas[7];
+                        Config.batteryLevel = report[7];
                     }
                 }
 
-                switch (datas[1])
+                switch (report[1])
                 {
                     case 1: //2.4G
                         Config.isOpenMouse = false;
@@ -465,9 +463,9 @@ namespace WelleTia
 
                 // Byte 10 is a 1-based DPI level that is stored 0-based; for example, 3 becomes
                 // dpiIndex 2. Zero leaves the index unchanged.
-                if (datas[10] != 0)
+                if (report[10] != 0)
                 {
-                    Config.Configs.Param.dpiIndex = datas[10] - 1;
+                    Config.Configs.Param.dpiIndex = report[10] - 1;
                     CZNotification.Post("CURRENTDPILEVEL", true);
                 }
 
@@ -478,9 +476,6 @@ namespace WelleTia
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            var helper = new WindowInteropHelper(this);
-            IntPtr mainWindowHanle = helper.Handle;
-
             System.Threading.Tasks.Task.Run(() =>
             {
                 if (App.toTray)
@@ -507,7 +502,7 @@ namespace WelleTia
             });
 
             CZNotification.Add("UPDATING", (obj) => {
-                disHot = (bool)obj;
+                isUpdating = (bool)obj;
             });
 
             // JsonData.Init runs before the list is bound, and menuInfos[0] must exist. The view
@@ -525,11 +520,11 @@ namespace WelleTia
 
                 ShowMainViewUnable();//no device
 
-                callback = new HidDrive.HotplugCallback(CallBack);
+                hotplugCallback = new HidDrive.HotplugCallback(HotplugCallBack);
                 callbackMsg = new HidDrive.callback_msg(callback_Msg);
-                HidDrive.SetCallBack(callback, callbackMsg);
+                HidDrive.SetCallBack(hotplugCallback, callbackMsg);
 
-                GC.KeepAlive(callback);
+                GC.KeepAlive(hotplugCallback);
                 GC.KeepAlive(callbackMsg);
 
                 statusCallBack = new HidDrive.callback_status(StatusCallBack);

@@ -21,12 +21,4 @@ namespace HandyControl.Controls
     public class TransitioningContentControl : System.Windows.Controls.ContentControl
     {
     }
-
-    public class SideMenuItem : System.Windows.Controls.HeaderedItemsControl
-    {
-    }
-
-    public class MessageBox : System.Windows.Window
-    {
-    }
 }
