@@ -51,15 +51,15 @@ namespace WelleTia
         /// Posted to every top-level window together with the layout handle from
         /// LoadKeyboardLayout, asking each window to change input layout.
         /// </summary>
-        static uint wm_in = 0x0050;
+        static uint WM_INPUTLANGCHANGEREQUEST = 0x0050;
         //n 指定 HWND_BROADCAST, wParam = 0
-        static int hw_board = 0xFFFF;
+        static int HWND_BROADCAST = 0xFFFF;
         //0000 0409 键盘区域，设备1033，表示en-US 英文-美国
-        static string en = "00000409";
+        static string layoutEnUS = "00000409";
         //0000 0804 键盘区域，设备2052，表示zh-CN 中文-中国
-        static string cn = "00000804";
+        static string layoutZhCN = "00000804";
         //0x00000001 代表有影响的区域
-        static uint klf = 0x00000001;
+        static uint KLF_ACTIVATE = 0x00000001;
         #endregion
 
         private ObservableCollection<MacroInfo> macroInfos;
@@ -228,7 +228,7 @@ namespace WelleTia
                         // The current layout is read before switching to en-US, so languageBack
                         // records whether zh-CN was active and can be restored when insert mode
                         // ends.
-                        PostMessage(hw_board, wm_in, IntPtr.Zero, LoadKeyboardLayout(en, klf));
+                        PostMessage(HWND_BROADCAST, WM_INPUTLANGCHANGEREQUEST, IntPtr.Zero, LoadKeyboardLayout(layoutEnUS, KLF_ACTIVATE));
                         Console.WriteLine(GetCultureType());
                         // Selecting the first step raises list_info_SelectionChanged, which sets
                         // insert_index to 0. Insertion therefore starts at the top unless another
@@ -239,7 +239,7 @@ namespace WelleTia
                     {
                         if (languageBack)
                         {
-                            PostMessage(hw_board, wm_in, IntPtr.Zero, LoadKeyboardLayout(cn, klf));
+                            PostMessage(HWND_BROADCAST, WM_INPUTLANGCHANGEREQUEST, IntPtr.Zero, LoadKeyboardLayout(layoutZhCN, KLF_ACTIVATE));
                         }
                     }
                     break;
@@ -368,11 +368,11 @@ namespace WelleTia
                     }
                     break;
                 case "13"://导入宏
-                    ReadOtherConfig();
+                    ImportMacroFile();
                     Common.JsonData.SaveMacro();
                     break;
                 case "14"://导出宏
-                    SaveMacorFile();
+                    ExportMacroFile();
                     break;
                 case "20"://保存修改
                     this.SaveMacroName();
@@ -404,8 +404,8 @@ namespace WelleTia
             //宏名称不允许相同
             // Names are compared trimmed, as they are stored. Renaming a macro to its own name is
             // allowed.
-            Macro ism = Common.JsonData.mouseMacro.FirstOrDefault(ma => ma.title.Equals(Txt_NewName.Text.Trim()) && !(ma == selMacro && Grid_Rename.Tag.ToString() == "1"));
-            if (ism != null)
+            Macro sameName = Common.JsonData.mouseMacro.FirstOrDefault(ma => ma.title.Equals(Txt_NewName.Text.Trim()) && !(ma == selMacro && Grid_Rename.Tag.ToString() == "1"));
+            if (sameName != null)
             {
                 MessageBoxHelper.Info(string.Format(Application.Current.Resources["macro_enter_name_tips2"].ToString(), Txt_NewName.Text), Common.Universal.LanguageString("tips"), callback => { }, MessageBoxWindow.ButtonType.OK);
                 InitUI();
@@ -521,7 +521,7 @@ namespace WelleTia
         /// <summary>
         /// 导出宏文件
         /// </summary>
-        private void SaveMacorFile()
+        private void ExportMacroFile()
         {
             if (this.selMacro != null)
             {
@@ -535,7 +535,7 @@ namespace WelleTia
                 if (result == true)
                 {
                     // File format: the title, then each step string, all joined with '↖'.
-                    // ReadOtherConfig splits on the same character and treats part 0 as the title.
+                    // ImportMacroFile splits on the same character and treats part 0 as the title.
                     // The separator is not ASCII, so the file relies on the UTF-8 default of
                     // File.WriteAllText and File.ReadAllText.
                     string value = string.Join("↖", this.selMacro.MacroInfos);
@@ -547,7 +547,7 @@ namespace WelleTia
         /// <summary>
         /// 导入宏文件(只支持一个)
         /// </summary>
-        private void ReadOtherConfig()
+        private void ImportMacroFile()
         {
             OpenFileDialog ofd = new OpenFileDialog();
             // Only ofd.FileName, the first selected file, is read.
@@ -630,9 +630,9 @@ namespace WelleTia
                             return;
                         }
                     }
-                    // After a save, interval_orginal equals the saved interval. Switching back to
+                    // After a save, interval_original equals the saved interval. Switching back to
                     // normal mode then restores this value, not the gap that was recorded.
-                    macroInfo.interval_orginal = macroInfo.interval;
+                    macroInfo.interval_original = macroInfo.interval;
                     if (macroInfo.key_message == "")
                     {
                         MessageBoxHelper.Info(string.Format(Application.Current.Resources["macro_record_tips3"].ToString(), macroInfo.key), Common.Universal.LanguageString("tips"), callback => { }, MessageBoxWindow.ButtonType.OK);
@@ -650,18 +650,18 @@ namespace WelleTia
                 }
                 selMacro.status = curStatus;
                 selMacro.MacroInfos = infos;
-                bool isMacroAdd = false;
+                bool isMacroFound = false;
                 for (int i = 0; i < Common.JsonData.mouseMacro.Count; i++)
                 {
                     Macro macro = Common.JsonData.mouseMacro[i];
                     if (macro.id == selMacro.id)
                     {
                         Common.JsonData.mouseMacro[i] = selMacro;
-                        isMacroAdd = true;
+                        isMacroFound = true;
                         break;
                     }
                 }
-                if (!isMacroAdd)
+                if (!isMacroFound)
                 {
                     Common.JsonData.mouseMacro.Add(selMacro);
                 }
@@ -696,22 +696,22 @@ namespace WelleTia
         /// 获取宏
         /// </summary>
         /// <param name="keyEvent"></param>
-        private void ScanerHook_KeborderEvent(System.Windows.Input.KeyEventArgs keyEvent)
+        private void RecordKeyEvent(System.Windows.Input.KeyEventArgs keyEvent)
         {
             Key key = keyEvent.Key == Key.System ? keyEvent.SystemKey : keyEvent.Key;
             string new_event = string.Format("{0} {1}", key, keyEvent.IsDown);
 
             buttonStatus.IsEdit = true;
             //过滤系统自动长按后，不停产生的事件(关于释放鼠标产生多余的KeyUp)
-            if (k_event == null)
+            if (lastKeyEvent == null)
             {
-                k_event = new_event;
+                lastKeyEvent = new_event;
             }
             else
             {
-                if (!k_event.Equals(new_event))
+                if (!lastKeyEvent.Equals(new_event))
                 {
-                    k_event = new_event;
+                    lastKeyEvent = new_event;
                 }
                 else
                 {
@@ -741,18 +741,18 @@ namespace WelleTia
             //以宏记录的间隔时间计算
             if (previous == 0)
             {
-                macroInfo.interval_orginal = "0ms";
+                macroInfo.interval_original = "0ms";
             }
             else
             {
                 // The gap is the difference from the previous step's id. For example, 1250 − 1000
                 // gives "250ms". previous is reset to 0 when recording starts, so the first step
                 // gets "0ms".
-                macroInfo.interval_orginal = string.Format("{0}ms", (macroInfo.id - previous));
+                macroInfo.interval_original = string.Format("{0}ms", (macroInfo.id - previous));
             }
             if (radio_normal.IsChecked.Value)
             {
-                macroInfo.interval = macroInfo.interval_orginal;
+                macroInfo.interval = macroInfo.interval_original;
             }
             else if (radio_lock.IsChecked.Value)
             {
@@ -787,7 +787,6 @@ namespace WelleTia
             if (e != null && e.AddedItems.Count > 0)
             {
                 string interval = "";
-                this.selMacro = new Macro();
                 selMacro = (Macro)e.AddedItems[0];
 
                 list_info.DataContext = null;
@@ -799,20 +798,20 @@ namespace WelleTia
                 for (int i = 0; i < selMacro.MacroInfos.Length; i++)
                 {
                     string macroInfo = selMacro.MacroInfos[i];
-                    string[] KeyInfo = macroInfo.Split(' ');
+                    string[] fields = macroInfo.Split(' ');
                     // A step with fewer than six fields, or whose id is not a number, is skipped.
-                    if (KeyInfo.Length < 6 || !long.TryParse(KeyInfo[0], out long id))
+                    if (fields.Length < 6 || !long.TryParse(fields[0], out long id))
                     {
                         continue;
                     }
                     MacroInfo minfo = new MacroInfo();
                     minfo.id = id;
-                    minfo.interval = KeyInfo[1];
-                    minfo.interval_orginal = KeyInfo[1];
-                    minfo.device = KeyInfo[2];
-                    minfo.flag = KeyInfo[3];
-                    minfo.key = KeyInfo[4];
-                    minfo.key_message = KeyInfo[5];
+                    minfo.interval = fields[1];
+                    minfo.interval_original = fields[1];
+                    minfo.device = fields[2];
+                    minfo.flag = fields[3];
+                    minfo.key = fields[4];
+                    minfo.key_message = fields[5];
                     macroInfos.Add(minfo);
                     // After the loop this holds the last step's interval. Lock mode stores the
                     // same value in every step, so any step gives the locked number, for example
@@ -857,17 +856,17 @@ namespace WelleTia
             }
             else
             {
-                Macro mm;
+                Macro stored;
                 if (this.selMacro != null)
                 {
-                    mm = Common.JsonData.mouseMacro.FirstOrDefault(m => m.id.Equals(this.selMacro.id));
+                    stored = Common.JsonData.mouseMacro.FirstOrDefault(m => m.id.Equals(this.selMacro.id));
                 }
                 else
                 {
-                    mm = null;
+                    stored = null;
                 }
                 //图标被删除选中了会报错，需要按钮状态恢复初始
-                if (mm == null)
+                if (stored == null)
                 {
                     selMacro = null;
                     list_info.DataContext = null;
@@ -935,12 +934,12 @@ namespace WelleTia
                 }
             }
         }
-        string k_event = null;
+        string lastKeyEvent = null;
         private void Page_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (record_mode == 1 || record_mode == 2)
             {
-                ScanerHook_KeborderEvent(e);
+                RecordKeyEvent(e);
                 e.Handled = true;
             }
         }
@@ -949,7 +948,7 @@ namespace WelleTia
         {
             if (record_mode == 1 || record_mode == 2)
             {
-                ScanerHook_KeborderEvent(e);
+                RecordKeyEvent(e);
                 e.Handled = true;
             }
         }
@@ -966,13 +965,12 @@ namespace WelleTia
         }
         private void text_interval_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            int key = (int)e.Key;
             //数字键盘0~9为NumPad0~9，D0~D9为主键盘数字
             if (e.Key == Key.Back || e.Key == Key.Delete)
             {
                 e.Handled = false;
             }
-            else if ((key >= 34 && key <= 43) || (key >= 74 && key <= 83))
+            else if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))
             {
                 e.Handled = false;
             }
@@ -1056,20 +1054,20 @@ namespace WelleTia
             {
                 if (e.IsDown)
                 {
-                    bool isCheck = false;
+                    bool isHeld = false;
                     foreach (Key sk in listSystemKey)
                     {
                         // Compares the last three letters of each name, so left and right forms of
                         // a modifier count as one. For example, "LeftCtrl" and "RightCtrl" both
                         // give "trl", and only the first one held is tracked.
-                        var sss = key.ToString().ToLower().Substring(key.ToString().Length - 3, 3);
-                        if (sk.ToString().ToLower().Contains(sss))
+                        var suffix = key.ToString().ToLower().Substring(key.ToString().Length - 3, 3);
+                        if (sk.ToString().ToLower().Contains(suffix))
                         {
-                            isCheck = true;
+                            isHeld = true;
                             break;
                         }
                     }
-                    if (!isCheck)
+                    if (!isHeld)
                     {
                         listSystemKey.Add(key);
                     }
@@ -1089,7 +1087,6 @@ namespace WelleTia
             else
             {
                 TextBox tb = (TextBox)sender;
-                int k = (int)key;
                 string str_key = "";
                 if (dic_escapes.ContainsKey(key.ToString()))
                 {
@@ -1099,10 +1096,10 @@ namespace WelleTia
                 }
                 else
                 {
-                    // D0 to D9 are 34 to 43. For example, D7 (41) minus 34 gives "7".
-                    if (k >= 34 && k <= 43)
+                    // D0 to D9 give their digit. For example, D7 minus D0 gives "7".
+                    if (key >= Key.D0 && key <= Key.D9)
                     {
-                        str_key = (k - 34).ToString();
+                        str_key = (key - Key.D0).ToString();
                     }
                     else
                     {
@@ -1120,7 +1117,6 @@ namespace WelleTia
         /// </summary>
         private void FindKeyPair()
         {
-            MacroInfo mi = new MacroInfo();
             Console.WriteLine(buttonStatus.selInfo.key);
             int index = -1;
             string trigger = "";
@@ -1143,7 +1139,7 @@ namespace WelleTia
                 //组合键的弹起对应，需要找到前一个按压的key
                 for (int i = index - 1; i >= 0; i--)
                 {
-                    mi = macroInfos[i];
+                    MacroInfo mi = macroInfos[i];
                     if (mi.key == buttonStatus.selInfo.key && mi.flag != trigger)
                     {
                         macroInfos[i].key = text_button.Text;
@@ -1164,7 +1160,7 @@ namespace WelleTia
                 //组合键的按压状态，需要找到后一个弹起的key
                 for (int i = index + 1; i < macroInfos.Count; i++)
                 {
-                    mi = macroInfos[i];
+                    MacroInfo mi = macroInfos[i];
                     if (mi.key == buttonStatus.selInfo.key && mi.flag != trigger)
                     {
                         macroInfos[i].key = text_button.Text;
@@ -1219,7 +1215,7 @@ namespace WelleTia
                     radio_zero.IsChecked = false;
                     foreach (MacroInfo mi in macroInfos)
                     {
-                        mi.interval = mi.interval_orginal;
+                        mi.interval = mi.interval_original;
                     }
                     break;
                 case "1":

@@ -69,7 +69,7 @@ namespace WelleTia
 
         public string interval { get { return _interval; } set { Set(ref _interval, value); } }
 
-        public string interval_orginal { get; set; }
+        public string interval_original { get; set; }
 
         public string device { get; set; }
 
