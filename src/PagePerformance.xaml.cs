@@ -34,8 +34,6 @@ namespace WelleTia
             }
         }
 
-        int leave;
-
         /// <summary>
         /// 当前选中的灵敏度配置项
         /// </summary>
@@ -128,7 +126,7 @@ namespace WelleTia
             // JsonData.mouseSensities must hold at least 7 entries.
             for (int i = 2; i <= 7; i++)
             {
-                cb_level.Items.Add(i + "");
+                cb_level.Items.Add(i.ToString());
             }
 
             // Default index 2 means four levels.
@@ -192,7 +190,7 @@ namespace WelleTia
                     // cb_rate_SelectionChanged, which writes 4000 back to rateValue.
                     if (Configs.Param.rateValue.ToObject<int>() == 8000)
                     {
-                        cb_rate.SelectedItem = 4000.ToString();
+                        cb_rate.SelectedItem = "4000";
                     }
                     else
                     {
@@ -491,13 +489,12 @@ namespace WelleTia
                 }
             }
 
-            var str = curSensity.title;
-            Console.WriteLine(str);
+            Console.WriteLine(curSensity.title);
 
             // The last character of the title is read as the level number, and 1 is subtracted to
             // get the zero-based list index. A title ending in "3" selects index 2. This relies on
             // levels staying at one digit, which the 2 to 7 range allows.
-            list_box.SelectedIndex = int.Parse(curSensity.title.Substring(str.Length - 1)) - 1;
+            list_box.SelectedIndex = int.Parse(curSensity.title.Substring(curSensity.title.Length - 1)) - 1;
 
             InitAreaColor();
 
@@ -555,8 +552,7 @@ namespace WelleTia
             Canvas.SetLeft(thumb, newX);
             Canvas.SetTop(thumb, newY);
 
-            var p = e.GetPosition(canvas);
-            GetAreaColor(p);
+            GetAreaColor(clickPosition);
         }
 
         private void Thumb_DragDelta(object sender, DragDeltaEventArgs e)
@@ -598,8 +594,8 @@ namespace WelleTia
                 thumbPosition = thumb.TranslatePoint(new Point(thumb.ActualWidth / 2, thumb.ActualHeight / 2), canvas);
             }
 
-            int x = (int)thumbPosition?.X;
-            int y = (int)thumbPosition?.Y;
+            int x = (int)thumbPosition.Value.X;
+            int y = (int)thumbPosition.Value.Y;
 
             // Points outside the bitmap leave the colour unchanged.
             if (x >= 0 && x < Bitmap.PixelWidth && y >= 0 && y < Bitmap.PixelHeight)
@@ -735,7 +731,6 @@ namespace WelleTia
         /// </summary>
         private void combo_GotFocus(object sender, RoutedEventArgs e)
         {
-            var list_box = this.list_box;
             // Any focused combo box re-selects the saved sensitivity level in the list.
             list_box.SelectedIndex = Configs.Param.dpiIndex.ToObject<int>();
         }
