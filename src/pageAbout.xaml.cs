@@ -52,11 +52,11 @@ namespace WelleTia
         private string airFileDongleFwVer = "";
 
         /// <summary>
-        /// 鼠标有掉线情况
+        /// The upgrade under way is the mouse's; otherwise it is the dongle's.
         /// </summary>
-        private bool isMouse = false;
+        private bool isMouseUpgrade = false;
         private bool isWaitingReconnect = false;
-        private bool isNoti = false;
+        private bool isNotified = false;
         private bool isUpdating = false;
 
         public PageAbout()
@@ -73,14 +73,13 @@ namespace WelleTia
         /// <summary>
         /// 开机启动快捷方式名
         /// </summary>
-        private const string QuickName = "L8-NearLink Driver.exe";
+        private const string ShortcutName = "L8-NearLink Driver.exe";
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
 
             CZNotification.Add("ENABLE", delegate (object obj)
             {
-                bool enable = (bool)obj;
-                this.IsEnabled = enable;
+                this.IsEnabled = (bool)obj;
 
             });
 
@@ -94,7 +93,7 @@ namespace WelleTia
                     if (isWaitingReconnect)
                     {
                         bool isFail = true;
-                        if (isMouse)
+                        if (isMouseUpgrade)
                         {
                             InitMouseFwData();
                             DongleExists(Config.isTypeMax, out Config.sDongleVer);
@@ -121,9 +120,9 @@ namespace WelleTia
                         if (isFail)
                         {
                             //升级失败
-                            if (!isNoti)
+                            if (!isNotified)
                             {
-                                isNoti = true;
+                                isNotified = true;
                                 ShowMsgBox(Universal.LanguageString("about_upgrade_failed"));
                             }
                         }
@@ -136,9 +135,9 @@ namespace WelleTia
                                 Progress_FW.Value = 100d;
                                 Lbl_Tips.Content = Universal.LanguageString("about_upgrade_success");
                             }));
-                            if (!isNoti)
+                            if (!isNotified)
                             {
-                                isNoti = true;
+                                isNotified = true;
                                 ShowMsgBox(Universal.LanguageString("about_upgrade_success") ?? "");
                             }
                         }
@@ -170,7 +169,7 @@ namespace WelleTia
 
         private void Page_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            if ((bool)e.NewValue == true)
+            if ((bool)e.NewValue)
             {
                 string name = Config.isTypeMax ? "L8 Max" : "L8 Air";
                 label_device_name.Content = Universal.LanguageString("about_device_name") + name;
@@ -318,13 +317,13 @@ namespace WelleTia
             string fwVer = "";
             try
             {
-                using (System.IO.FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                 {
                     // Reads a fixed-size ASCII field at a fixed offset. The text after the first
                     // '_' is taken as a dot-separated version. Any exception, including an empty
                     // or missing path, is caught and leaves the result as "".
                     long offset = 0x800;
-                    fs.Seek(offset, System.IO.SeekOrigin.Begin);
+                    fs.Seek(offset, SeekOrigin.Begin);
                     int numBytesToRead = 38;
                     byte[] buffer = new byte[numBytesToRead];
 
@@ -333,7 +332,7 @@ namespace WelleTia
                     if (bytesRead > 0)
                     {
                         Console.WriteLine(BitConverter.ToString(buffer));
-                        string str = Encoding.ASCII.GetString(buffer, 0, bytesRead); ;
+                        string str = Encoding.ASCII.GetString(buffer, 0, bytesRead);
                         string[] split = str.Split('_');
                         if(split.Length >= 2)
                         {
@@ -374,7 +373,7 @@ namespace WelleTia
 
             if (JsonData.firmware.Replace("0", "").Replace(".", "").Length == 0)
             {
-                MessageBoxDemo.Components.MessageBoxHelper.Info(Universal.LanguageString("about_fw_upgrade_unable2"), Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
+                MessageBoxHelper.Info(Universal.LanguageString("about_fw_upgrade_unable2"), Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
                 {
                 }, MessageBoxWindow.ButtonType.OK);
                 return;
@@ -394,23 +393,22 @@ namespace WelleTia
             // then is the flash offered.
             if (!isFail)
             {
-                MessageBoxDemo.Components.MessageBoxHelper.Info((string)Application.Current.Resources["about_fw_upgrade_unable3"], Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
+                MessageBoxHelper.Info((string)Application.Current.Resources["about_fw_upgrade_unable3"], Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
                 {
                 }, MessageBoxWindow.ButtonType.OK);
                 return;
             }
 
-            string ToDescription = "";
             string ver = Config.isTypeMax ? maxFileMouseFwVer : airFileMouseFwVer;
-            ToDescription = string.Format((string)Application.Current.Resources["about_fw_upgrade_confirm"], ver);
-            MessageBoxDemo.Components.MessageBoxHelper.Ask(ToDescription, Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
+            string description = string.Format((string)Application.Current.Resources["about_fw_upgrade_confirm"], ver);
+            MessageBoxHelper.Ask(description, Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
             {
                 if (callback == MessageBoxResult.OK)
                 {
                     ShowUpdateUI(string.Format((string)Application.Current.Resources["about_fw_updating"], "\r\n"));
                     // Must be set before StartOTA. It selects the file and product id, and later
                     // chooses which version the reconnect check compares.
-                    isMouse = true;
+                    isMouseUpgrade = true;
                     StartOTA();
                 }
             }, MessageBoxWindow.ButtonType.OKCancel);
@@ -430,22 +428,21 @@ namespace WelleTia
 
             if (!isFail)
             {
-                MessageBoxDemo.Components.MessageBoxHelper.Info(Universal.LanguageString("about_fw_upgrade_unable3"), Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
+                MessageBoxHelper.Info(Universal.LanguageString("about_fw_upgrade_unable3"), Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
                 {
                 }, MessageBoxWindow.ButtonType.OK);
                 return;
             }
 
-            string ToDescription = "";
             string ver = Config.isTypeMax ? maxFileDongleFwVer : airFileDongleFwVer;
-            ToDescription = string.Format((string)Application.Current.Resources["about_dongle_fw_upgrade_confirm"], ver);
+            string description = string.Format((string)Application.Current.Resources["about_dongle_fw_upgrade_confirm"], ver);
 
-            MessageBoxDemo.Components.MessageBoxHelper.Ask(ToDescription, Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
+            MessageBoxHelper.Ask(description, Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
             {
                 if (callback == MessageBoxResult.OK)
                 {
                     ShowUpdateUI(string.Format((string)Application.Current.Resources["about_dongle_fw_updating"], "\r\n"));
-                    isMouse = false;
+                    isMouseUpgrade = false;
                     StartOTA();
                 }
             }, MessageBoxWindow.ButtonType.OKCancel);
@@ -463,13 +460,13 @@ namespace WelleTia
             string VID = "0x369B";
             if (Config.isTypeMax)
             {
-                filePath = isMouse ? maxMouseFwFilePath : maxDongleFwFilePath;
-                PID = isMouse ? "0x0043" : "0x0044";
+                filePath = isMouseUpgrade ? maxMouseFwFilePath : maxDongleFwFilePath;
+                PID = isMouseUpgrade ? "0x0043" : "0x0044";
             }
             else
             {
-                filePath = isMouse ? airMouseFwFilePath : airDongleFwFilePath;
-                PID = isMouse ? "0x0053" : "0x0054";
+                filePath = isMouseUpgrade ? airMouseFwFilePath : airDongleFwFilePath;
+                PID = isMouseUpgrade ? "0x0053" : "0x0054";
             }
 
             ProcessStartInfo startInfo = new ProcessStartInfo();
@@ -488,19 +485,19 @@ namespace WelleTia
 
 
             // 创建新的进程
-            Process P = new Process();
-            P.StartInfo = startInfo; // 设置进程参数
-            P.OutputDataReceived += new DataReceivedEventHandler(P_OutputDataReceived);//异步接收输出
-            P.ErrorDataReceived += new DataReceivedEventHandler(P_ErrorDataReceived);
-            P.EnableRaisingEvents = true;//启用Exited事件
-            P.Exited += new EventHandler(P_Exited);
+            Process process = new Process();
+            process.StartInfo = startInfo; // 设置进程参数
+            process.OutputDataReceived += new DataReceivedEventHandler(P_OutputDataReceived);//异步接收输出
+            process.ErrorDataReceived += new DataReceivedEventHandler(P_ErrorDataReceived);
+            process.EnableRaisingEvents = true;//启用Exited事件
+            process.Exited += new EventHandler(P_Exited);
 
-            P.Start(); //启动进程
+            process.Start(); //启动进程
 
             // Asynchronous reads can only begin after Start, and their events then arrive on
             // worker threads.
-            P.BeginOutputReadLine();
-            P.BeginErrorReadLine();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
 
         }
 
@@ -536,7 +533,7 @@ namespace WelleTia
         {
             if (e.Data != null)
             {
-                LogHelper.logInfo(e.Data.ToString());
+                LogHelper.logInfo(e.Data);
                 if (e.Data.Contains("failed") || e.Data.Contains("Error during download"))
                 {
                     ShowMsgBox(Universal.LanguageString("about_upgrade_failed"));
@@ -563,10 +560,10 @@ namespace WelleTia
                 }
                 else if (e.Data.ToLower().Contains("download done."))
                 {
-                    // The next device-add event is treated as the post-flash reconnect. isNoti is
-                    // reset so that its result is shown.
+                    // The next device-add event is treated as the post-flash reconnect.
+                    // isNotified is reset so that its result is shown.
                     isWaitingReconnect = true;
-                    isNoti = false;
+                    isNotified = false;
                 }
             }
         }
@@ -580,7 +577,7 @@ namespace WelleTia
         {
             this.Dispatcher.Invoke(new Action(() =>
             {
-                MessageBoxDemo.Components.MessageBoxHelper.Ask(details, Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
+                MessageBoxHelper.Ask(details, Universal.LanguageString("tips"), delegate (MessageBoxResult callback)
                 {
                     if (callback == MessageBoxResult.OK)
                     {
@@ -590,7 +587,7 @@ namespace WelleTia
                         Lbl_Tips.Visibility = Visibility.Hidden;
                         CZNotification.Post("ENABLE", true);
                         CZNotification.Post("UPDATING", false);
-                        isNoti = false;
+                        isNotified = false;
                     }
                 }, MessageBoxWindow.ButtonType.OK);
 
@@ -621,9 +618,7 @@ namespace WelleTia
             // replaced. The whole text is lowercased and written back with trailing line breaks
             // removed. An empty file makes Substring throw.
             string text = File.ReadAllText(path).ToLower().TrimEnd('\n').TrimEnd('\r');
-            int length = text.Length;
-            string prefix = text.Substring(0, length - 1);
-            char lastchr = text[length - 1];
+            string prefix = text.Substring(0, text.Length - 1);
             char newC = Config.isStartup ? '1' : '0';
             string newRes = prefix + newC;
             Console.WriteLine("原始字符串: " + text);
@@ -634,7 +629,7 @@ namespace WelleTia
             SetMeAutoStart(Config.isStartup);
         }
 
-        private string sysStartPath
+        private string startupFolderPath
         {
             get
             {
@@ -642,7 +637,7 @@ namespace WelleTia
             }
         }
 
-        private string appAllPath
+        private string appFullPath
         {
             get
             {
@@ -669,19 +664,19 @@ namespace WelleTia
             //开机自动启动
             if (onOff)
             {
-                List<string> startupQuicks = GetQuickFromFolder(sysStartPath, appAllPath);
+                List<string> startupShortcuts = GetShortcutsFromFolder(startupFolderPath, appFullPath);
 
-                if (startupQuicks.Count >= 2)
+                if (startupShortcuts.Count >= 2)
                 {
-                    for (int i = 1; i < startupQuicks.Count; i++)
+                    for (int i = 1; i < startupShortcuts.Count; i++)
                     {
-                        DeleteFile(startupQuicks[i]);
+                        DeleteFile(startupShortcuts[i]);
                     }
                 }
-                else if (startupQuicks.Count < 1)
+                else if (startupShortcuts.Count < 1)
                 {
-                    // QuickName already ends in ".exe", and CreateShortcut appends ".lnk".
-                    CreateShortcut(sysStartPath, QuickName, appAllPath, QuickName);
+                    // ShortcutName already ends in ".exe", and CreateShortcut appends ".lnk".
+                    CreateShortcut(startupFolderPath, ShortcutName, appFullPath, ShortcutName);
                 }
 
 
@@ -689,12 +684,12 @@ namespace WelleTia
             //开机关闭自动启动
             else
             {
-                List<string> startupQuicks = GetQuickFromFolder(sysStartPath, appAllPath);
-                if (startupQuicks.Count > 0)
+                List<string> startupShortcuts = GetShortcutsFromFolder(startupFolderPath, appFullPath);
+                if (startupShortcuts.Count > 0)
                 {
-                    for (int i = 0; i < startupQuicks.Count; i++)
+                    for (int i = 0; i < startupShortcuts.Count; i++)
                     {
-                        DeleteFile(startupQuicks[i]);
+                        DeleteFile(startupShortcuts[i]);
                     }
 
                 }
@@ -727,12 +722,10 @@ namespace WelleTia
                 shortcut.Save();
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // Any failure while creating the shortcut is reported only through the false
                 // return value.
-                String err = e.Message;
-                err = "";
                 return false;
             }
         }
@@ -741,30 +734,29 @@ namespace WelleTia
         /// Only .lnk files directly in the folder are checked. Targets are matched with exact,
         /// case-sensitive string equality against the running executable's path.
         /// </summary>
-        private List<string> GetQuickFromFolder(string directory, string targetPath)
+        private List<string> GetShortcutsFromFolder(string directory, string targetPath)
         {
             List<string> outList = new List<string>();
-            outList.Clear();
 
             string tempTargetPath = null;
-            string[] allChargingFilePaths = Directory.GetFiles(directory, "*.lnk");
-            if (allChargingFilePaths == null || allChargingFilePaths.Length < 1)
+            string[] shortcutPaths = Directory.GetFiles(directory, "*.lnk");
+            if (shortcutPaths == null || shortcutPaths.Length < 1)
             {
                 return outList;
             }
-            for (int i = 0; i < allChargingFilePaths.Length; i++)
+            for (int i = 0; i < shortcutPaths.Length; i++)
             {
-                tempTargetPath = GetAppPathFromQuick(allChargingFilePaths[i]);
+                tempTargetPath = GetTargetFromShortcut(shortcutPaths[i]);
                 if (tempTargetPath == targetPath)
                 {
-                    outList.Add(allChargingFilePaths[i]);
+                    outList.Add(shortcutPaths[i]);
                 }
 
             }
             return outList;
         }
 
-        private string GetAppPathFromQuick(string shortcutPath)
+        private string GetTargetFromShortcut(string shortcutPath)
         {
             if (File.Exists(shortcutPath))
             {
@@ -792,12 +784,12 @@ namespace WelleTia
             }
         }
 
-        public void CreateDesktopQuick(string desktopPath = "", string quickName = "", string appPath = "")
+        public void CreateDesktopShortcut(string desktopPath = "", string shortcutName = "", string appPath = "")
         {
-            List<string> list = GetQuickFromFolder(desktopPath, appPath);
+            List<string> list = GetShortcutsFromFolder(desktopPath, appPath);
             if (list.Count < 1)
             {
-                CreateShortcut(desktopPath, quickName, appPath, QuickName);
+                CreateShortcut(desktopPath, shortcutName, appPath, ShortcutName);
             }
 
         }
