@@ -38,7 +38,7 @@ namespace WelleTia
 
         static HidDrive.callback_status statusCallBack;
         static HidDrive.HotplugCallback hotplugCallback;
-        System.Windows.Threading.DispatcherTimer timerout;
+        System.Windows.Threading.DispatcherTimer timeoutTimer;
         DateTime startTime = new DateTime();
 
         public MainWindow()
@@ -695,12 +695,12 @@ namespace WelleTia
                             // the UI thread.
                             // A timer left from an earlier press is stopped before the field
                             // points to the new one.
-                            timerout?.Stop();
-                            timerout = new System.Windows.Threading.DispatcherTimer();
-                            timerout.Interval = TimeSpan.FromSeconds(5);
-                            timerout.Tick += new EventHandler(timer_Manual_Tick);
+                            timeoutTimer?.Stop();
+                            timeoutTimer = new System.Windows.Threading.DispatcherTimer();
+                            timeoutTimer.Interval = TimeSpan.FromSeconds(5);
+                            timeoutTimer.Tick += new EventHandler(timer_Manual_Tick);
                             startTime = System.DateTime.Now;
-                            timerout.Start();
+                            timeoutTimer.Start();
                         }));
 
                         string result = "";
@@ -775,7 +775,7 @@ namespace WelleTia
             {
                 if ((System.DateTime.Now - startTime).TotalSeconds >= 60)
                 {
-                    timerout.Stop();
+                    timeoutTimer.Stop();
                     this.Dispatcher.Invoke(new Action(() =>
                     {
 
@@ -793,7 +793,7 @@ namespace WelleTia
             else
             {
 
-                timerout.Stop();
+                timeoutTimer.Stop();
             }
         }
 
